@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class ComboTxtScript : MonoBehaviour
+{
+    // Start is called before the first frame update
+    float time;
+    void Start()
+    {
+        time = Time.time;
+    }
+
+   float scale = 1;
+    // Update is called once per frame
+    void Update()
+    {
+        scale += Time.deltaTime * 2;
+        transform.localScale = new Vector3(scale,scale,1);
+        if(scale > 1.5f)
+        {
+            scale = 1;
+        }
+        for (float i = 0; i < 4f; i++)
+        {
+            if (Time.time - time >= 2)
+            {
+                gameObject.SetActive(false);
+            }
+        }
+        
+    }
+}
