@@ -21,64 +21,15 @@ namespace com.apptutti.sdk
         public string productId, cpOrderId;
     }
 
-    public class IInitListener
-    {
-        public Action<UserInfo> onSuccess;
-        public Action<string> onFailure;
+    public record IInitListener(Action<UserInfo> onSuccess, Action<string> onFailure);
 
-        public IInitListener(Action<UserInfo> onSuccess, Action<string> onFailure)
-        {
-            this.onSuccess = onSuccess;
-            this.onFailure = onFailure;
-        }
-    }
+    public record IQueryListener(Action<List<PurchaseInfo>> onSuccess, Action<string> onFailure);
 
-    public class IQueryListener
-    {
-        public Action<List<PurchaseInfo>> onSuccess;
-        public Action<string> onFailure;
+    public record IConsumeListener(Action onSuccess, Action<string> onFailure);
 
-        public IQueryListener(Action<List<PurchaseInfo>> onSuccess, Action<string> onFailure)
-        {
-            this.onSuccess = onSuccess;
-            this.onFailure = onFailure;
-        }
-    }
+    public record IPayListener(Action<PayResult> onSuccess, Action<string> onFailure);
 
-    public class IConsumeListener
-    {
-        public Action onSuccess;
-        public Action<string> onFailure;
-
-        public IConsumeListener(Action onSuccess, Action<string> onFailure)
-        {
-            this.onSuccess = onSuccess;
-            this.onFailure = onFailure;
-        }
-    }
-
-    public class IPayListener
-    {
-        public Action<PayResult> onSuccess;
-        public Action<string> onFailure;
-
-        public IPayListener(Action<PayResult> onSuccess, Action<string> onFailure)
-        {
-            this.onSuccess = onSuccess;
-            this.onFailure = onFailure;
-        }
-    }
-
-    public class IAdsListener
-    {
-        public Action onAdsLoad, onAdsComplete;
-
-        public IAdsListener(Action onAdsLoad, Action onAdsComplete)
-        {
-            this.onAdsLoad = onAdsLoad;
-            this.onAdsComplete = onAdsComplete;
-        }
-    }
+    public record IAdsListener(Action onAdsLoad, Action onAdsComplete);
 
     public class ApptuttiSDK
     {
