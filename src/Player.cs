@@ -33,6 +33,7 @@ public class Player : MonoBehaviour
     public void ShowBanner()
     {
         Debug.Log("Banner Ad Showing !");
+        ApptuttiSDK.GetInstance().BannerAd();
     }
 
     public void ShowInterstitial()
