@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -31,7 +32,7 @@ namespace UnityEngine
 
         public static void Touch(float x)
         {
-            Input.touches.Add(new Touch { phase = TouchPhase.Began, position = new Vector2(x, 0) });
+            Input.touches.Add(new Touch { phase = TouchPhase.Began, position = new Vector2 { x = x } });
         }
 
         public static void Run(float seconds)
@@ -45,24 +46,11 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time = ++frames * Time.deltaTime;
-            List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-            foreach (GameObject o in objects)
+            List<MonoBehaviour> behaviours = objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+            foreach (MonoBehaviour b in behaviours.Where(b => Live(b) && started.Add(b)).ToList())
             {
-                foreach (Component c in o.components)
-                {
-                    if (c is MonoBehaviour b)
-                    {
-                        behaviours.Add(b);
-                    }
-                }
-            }
-            foreach (MonoBehaviour b in behaviours)
-            {
-                if (Live(b) && started.Add(b))
-                {
-                    Send(b, "Awake");
-                    Send(b, "Start");
-                }
+                Send(b, "Awake");
+                Send(b, "Start");
             }
             SendAll(behaviours, "FixedUpdate");
             Triggers();
@@ -92,26 +80,17 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            List<Collider> colliders = new List<Collider>();
-            foreach (GameObject o in objects.ToArray())
-            {
-                Collider c = o.GetComponent<Collider>();
-                if (c != null && c.enabled && o.activeInHierarchy)
-                {
-                    colliders.Add(c);
-                }
-            }
+            List<Collider> colliders = objects.Select(o => o.GetComponent<Collider>()).Where(c => c != null && Live(c)).ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < colliders.Count; i++)
+            foreach (Collider a in colliders)
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                foreach (Collider b in colliders.Skip(colliders.IndexOf(a) + 1))
                 {
-                    Vector3 p = colliders[i].transform.position, q = colliders[j].transform.position;
-                    if (Math.Abs(p.x - q.x) < 1 && Math.Abs(p.y - q.y) < 1 && Math.Abs(p.z - q.z) < 1
-                        && now.Add((colliders[i], colliders[j])) && !touching.Contains((colliders[i], colliders[j])))
+                    Vector3 p = a.transform.position, q = b.transform.position;
+                    if (Math.Abs(p.x - q.x) < 1 && Math.Abs(p.y - q.y) < 1 && Math.Abs(p.z - q.z) < 1 && now.Add((a, b)) && !touching.Contains((a, b)))
                     {
-                        Enter(colliders[i], colliders[j]);
-                        Enter(colliders[j], colliders[i]);
+                        Enter(a, b);
+                        Enter(b, a);
                     }
                 }
             }
@@ -120,12 +99,9 @@ namespace UnityEngine
 
         static void Enter(Collider self, Collider other)
         {
-            foreach (Component c in self.gameObject.components.ToArray())
+            foreach (MonoBehaviour b in self.gameObject.components.OfType<MonoBehaviour>().ToList())
             {
-                if (c is MonoBehaviour)
-                {
-                    Send(c, "OnTriggerEnter", other);
-                }
+                Send(b, "OnTriggerEnter", other);
             }
         }
     }
