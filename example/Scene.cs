@@ -25,7 +25,7 @@ public class Scene
         manager.Accuracy = s.Text("Accuracy", results, "");
         manager.Rating = s.Text("Rating", results, "");
         manager.FastTxt = s.Text("FastTxt", canvas, "");
-        manager.AdText = s.Text("AdText", results, "Watch an ad to play on");
+        manager.AdText = s.Text("AdText", results, "");
         manager.ComboTxt = s.Text("ComboTxt", canvas, "").gameObject;
         manager.ComboTxt.AddComponent<ComboTxtScript>();
         manager.ComboTxt.SetActive(false);
