@@ -47,10 +47,13 @@ namespace UnityEngine
         {
             Time.time = ++frames * Time.deltaTime;
             List<MonoBehaviour> behaviours = objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
-            foreach (MonoBehaviour b in behaviours.Where(b => Live(b) && started.Add(b)).ToList())
+            foreach (MonoBehaviour b in behaviours)
             {
-                Send(b, "Awake");
-                Send(b, "Start");
+                if (Live(b) && started.Add(b))
+                {
+                    Send(b, "Awake");
+                    Send(b, "Start");
+                }
             }
             SendAll(behaviours, "FixedUpdate");
             Triggers();
