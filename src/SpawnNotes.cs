@@ -93,7 +93,7 @@ public class SpawnNotes : MonoBehaviour
 
                 if (startOfClip + tempo >= clips[clipIndex].length || startOfClip + tempo >= 2 * clips[clipIndex].length)
                 {
-                    tempo -= 0.15f;
+                    tempo = Mathf.Max(tempo - 0.15f, 0.1f);
                     startOfClip = 0;
                     fast++;
                 }

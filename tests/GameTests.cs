@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using com.apptutti.sdk;
 using com.apptutti.sdk.extra;
 using UnityEngine;
@@ -217,6 +218,18 @@ public class GameTests : IDisposable
         Assert.Equal((0.85f, "快速 !"), (spawner.tempo, Shown("FastTxt")));
         RunUntil(() => spawner.notesMade == 5);
         Assert.Equal((0.7f, " 超快速 ! "), ((float)Math.Round(spawner.tempo, 3), Shown("FastTxt")));
+        // A short song, chosen again without reset, wraps past the shortest tempo; the frame loop must go on.
+        spawner.clips[1] = AudioClip.Create("Short", 500, 1, 1000, false);
+        Assert.True(Task.Run(() =>
+        {
+            foreach (int made in new[] { 4, 5 })
+            {
+                scene.Click("ChooseSong");
+                scene.Click("One");
+                RunUntil(() => spawner.notesMade == made);
+            }
+        }).Wait(5000));
+        Assert.Equal(0.1f, spawner.tempo, 3);
     }
 
     [Fact]

@@ -65,5 +65,10 @@ namespace UnityEngine
         {
             return length - Math.Abs(t % (2 * length) - length);
         }
+
+        public static float Max(float a, float b)
+        {
+            return Math.Max(a, b);
+        }
     }
 }
