@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class ComboTxtScript : MonoBehaviour
 {
-    // Start is called before the first frame update
+    // OnEnable is called each time the object becomes active
     float time;
-    void Start()
+    void OnEnable()
     {
         time = Time.time;
     }

@@ -199,9 +199,9 @@ public class GameTests : IDisposable
                 Aside(0);
             }
             scored[k] = Catch(Next());
-            if (k == 5)
+            if (k == 5 || k == 8)
             {
-                Assert.Equal((true, " X 2"), (scene.Find("ComboTxt").activeSelf, Shown("ComboTxt")));
+                Assert.Equal((true, k == 5 ? " X 2" : " X 3"), (scene.Find("ComboTxt").activeSelf, Shown("ComboTxt")));
             }
         }
         // The last catch follows the dodged note's miss, which took its point back.

@@ -52,6 +52,7 @@ namespace UnityEngine
                 if (Live(b) && started.Add(b))
                 {
                     Send(b, "Awake");
+                    Send(b, "OnEnable");
                     Send(b, "Start");
                 }
             }
@@ -61,6 +62,17 @@ namespace UnityEngine
             Input.keys.Clear();
             Input.touches.Clear();
             objects.RemoveAll(o => o.destroyAt <= Time.time);
+        }
+
+        internal static void Enable(GameObject o)
+        {
+            foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().ToList())
+            {
+                if (Live(b) && started.Contains(b))
+                {
+                    Send(b, "OnEnable");
+                }
+            }
         }
 
         static bool Live(Behaviour b) => b.enabled && b.gameObject.activeInHierarchy;

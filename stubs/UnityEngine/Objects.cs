@@ -51,7 +51,12 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            bool enabling = value && !activeSelf;
             activeSelf = value;
+            if (enabling)
+            {
+                Engine.Enable(this);
+            }
         }
 
         public T GetComponent<T>()
