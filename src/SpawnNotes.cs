@@ -40,10 +40,10 @@ public class SpawnNotes : MonoBehaviour
         float samplesLength = frequency * timeLength;
 
         AudioClip newClip = AudioClip.Create(clip.name + "-sub",
-                                         (int)samplesLength, 1, frequency, false);
+                                         (int)samplesLength, clip.channels, frequency, false);
 
         /* Create a temporary buffer for the samples */
-        float[] data = new float[(int)samplesLength];
+        float[] data = new float[(int)samplesLength * clip.channels];
 
         /* Get the data from the original clip */
         clip.GetData(data, (int)(frequency * start));

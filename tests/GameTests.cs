@@ -93,12 +93,13 @@ public class GameTests : IDisposable
     public void ChoosingASongSpawnsNotesInTheLanesWithItsSlices()
     {
         scene = Scene.Game();
-        float[] song = new float[3000];
+        AudioClip stereo = Get<SpawnNotes>("Spawner").clips[0] = AudioClip.Create("Stereo", 3000, 2, 1000, false);
+        float[] song = new float[6000];
         for (int i = 0; i < song.Length; i++)
         {
             song[i] = i;
         }
-        Get<SpawnNotes>("Spawner").clips[0].SetData(song, 0);
+        stereo.SetData(song, 0);
         Get<Collider>("Player").enabled = false;
         Engine.Frame();
         manager.score = 4;
@@ -111,9 +112,9 @@ public class GameTests : IDisposable
         Assert.Equal(starts.Length, notes.Length);
         for (int k = 0; k < notes.Length; k++)
         {
-            float[] slice = new float[901];
+            float[] slice = new float[1802];
             notes[k].GetComponent<AudioSource>().clip.GetData(slice, 0);
-            Assert.Equal((starts[k], starts[k] + 900), (slice[0], slice[900]));
+            Assert.Equal((2 * starts[k], 2 * starts[k] + 1801), (slice[0], slice[1801]));
             Assert.Contains(notes[k].transform.position.x, new[] { -1.5f, 0, 1.5f, 3, 4.5f });
         }
         Assert.Equal(5, notes[1].transform.position.z - notes[0].transform.position.z, 0.15);

@@ -164,7 +164,7 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public int frequency;
-        int channels;
+        public int channels;
         float[] data;
 
         public float length => (float)data.Length / channels / frequency;
