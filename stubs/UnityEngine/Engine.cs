@@ -66,13 +66,7 @@ namespace UnityEngine
 
         internal static void Enable(GameObject o)
         {
-            foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().ToList())
-            {
-                if (Live(b) && started.Contains(b))
-                {
-                    Send(b, "OnEnable");
-                }
-            }
+            SendAll(o.components.OfType<MonoBehaviour>().ToList(), "OnEnable");
         }
 
         static bool Live(Behaviour b) => b.enabled && b.gameObject.activeInHierarchy;
