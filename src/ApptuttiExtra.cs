@@ -17,8 +17,7 @@ public class ApptuttiExtra
         AndroidJavaObject activity = unity_player_class.GetStatic<AndroidJavaObject>("currentActivity");
         
         AndroidJavaClass extra_at_class = new AndroidJavaClass("com.apptutti.sdk.extra.ExtraAT");
-        extra_at_class.CallStatic("ext_method_two", activity, key,
-            new ExtraListener(extraListener.onSuccessAction.Invoke, message => extraListener.onFailureAction(message)));
+        extra_at_class.CallStatic("ext_method_two", activity, key, extraListener);
     }
 
     public static void Extra_Method_Three()
