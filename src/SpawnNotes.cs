@@ -109,7 +109,7 @@ public class SpawnNotes : MonoBehaviour
             if (notesMade >= clips[clipIndex].length * 3 + 4)
             {
                 
-                gameObject.GetComponent<SpawnNotes>().ChooseSong();
+                ChooseSong();
                 startOfClip = 0;
                 songChosen = false;
                 SongChoicePannel.SetActive(true);
