@@ -19,12 +19,9 @@ public class ComboTxtScript : MonoBehaviour
         {
             scale = 1;
         }
-        for (float i = 0; i < 4f; i++)
+        if (Time.time - time >= 2)
         {
-            if (Time.time - time >= 2)
-            {
-                gameObject.SetActive(false);
-            }
+            gameObject.SetActive(false);
         }
         
     }
